@@ -24,9 +24,9 @@ public class ExtendedImage : Image, System.ICloneable {
     /// </summary>
     /// <param name="src">the source</param>
     public ExtendedImage(ExtendedImage src) : base(src) {
-        // Color is not copied here; the Alpha setter rebuilds it from white-initialised fields, so
-        // a clone keeps alpha but not a color set through SetColor.
+        // The source's color is copied first; the Alpha setter then keeps it with the source's alpha.
         this.Angle = src.Angle;
+        this.color = src.color;
         this.Alpha = src.Alpha;
     }
 

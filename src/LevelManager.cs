@@ -58,11 +58,11 @@ static public class LevelManager
     /// </summary>
     static public void LoadNextLevel()
     {
-        // A scene not in the list, such as Story, gives -1 and falls back to the main menu.
+        // A scene not in the list, such as Start, gives -1, so the first level (the story) follows.
         int currentIndex = availableLevels.IndexOf(Application.loadedLevelName);
         int nextIndex = currentIndex + 1;
         // A locked next level also sends the player to the main menu.
-        if (currentIndex < 0 || nextIndex >= availableLevels.Count || !CanAccessLevel(availableLevels[nextIndex]))
+        if (nextIndex >= availableLevels.Count || !CanAccessLevel(availableLevels[nextIndex]))
         {   
             Application.LoadLevel(0); // main menu
             return;

@@ -44,14 +44,12 @@ namespace GUILib {
             tempText = source.tempText;
         }
 
-        /// <summary> Event Changed, raised by method OnChange. Adding a handler replaces the previous one.
+        /// <summary> Event Changed, raised by method OnChange.
         /// <para> Parameter IChangeEvents sender - EditBox.
         /// </summary>
         public event OnChangeDelegate Changed {
-            // Only one handler is kept. Adding replaces the previous one, and removing clears
-            // whatever is stored, even a different handler.
-            add { changeStorage = value; }
-            remove { changeStorage = null; }
+            add { changeStorage += value; }
+            remove { changeStorage -= value; }
         }
 
         /// <summary> Display mask. (for password for example)
