@@ -30,7 +30,7 @@ static class Play {
 	}
 
 	/// <summary>Starts a level and waits until its intro has handed the controls over.</summary>
-	public static void Level(string scene = "level1") {
+	public static void Level(string scene) {
 		Start(scene);
 		Engine.Run(5.5f);
 	}

@@ -147,15 +147,16 @@ namespace UnityEngine {
 			if (!keyNames.TryGetValue(name, out code) && name.Length == 1 && Enum.IsDefined(typeof(KeyCode), (int)name[0])) code = (KeyCode)name[0];
 			events.Add(new Event { type = EventType.KeyDown, keyCode = code, screenPosition = mouse });
 		});
-		public static void KeyUp(string name) => pendingInput.Add(() => { Input.held.Remove(name); Input.released.Add(name); });
+		// A key forgotten by Input.ResetInputAxes is no longer held and gives no key-up.
+		public static void KeyUp(string name) => pendingInput.Add(() => { if (Input.held.Remove(name)) Input.released.Add(name); });
 		public static void SetAxis(string name, float value) => pendingInput.Add(() => Input.axes[name] = value);
 		public static void MouseMove(float x, float y) => pendingInput.Add(() => {
 			mouse = new Vector2(x, y);
 			events.Add(new Event { type = EventType.MouseMove, screenPosition = mouse });
 		});
 		public static void MouseButton(int button, bool down) => pendingInput.Add(() => {
+			if (!down && Input.buttons[button]) Input.buttonsUp[button] = true;
 			Input.buttons[button] = down;
-			if (!down) Input.buttonsUp[button] = true;
 			events.Add(new Event { type = down ? EventType.MouseDown : EventType.MouseUp, button = button, screenPosition = mouse });
 		});
 		public static void TypeChar(char c) => pendingInput.Add(() =>

@@ -31,8 +31,9 @@ namespace UnityEngine {
 		public static bool GetKeyUp(string name) => !reset && released.Contains(name);
 		public static bool GetMouseButtonUp(int button) => !reset && button >= 0 && button < 3 && buttonsUp[button];
 		public static bool anyKey => held.Count > 0 || buttons.Any(b => b);
-		// For the rest of the frame axes read 0 and key-up / mouse-up read false.
-		public static void ResetInputAxes() => reset = true;
+		// For the rest of the frame axes read 0 and key-up / mouse-up read false; held keys and buttons are
+		// forgotten, so their release gives no key-up.
+		public static void ResetInputAxes() { reset = true; held.Clear(); Array.Clear(buttons); }
 
 		internal static void EndFrame() { released.Clear(); Array.Clear(buttonsUp); reset = false; }
 		internal static void Clear() { held.Clear(); axes.Clear(); Array.Clear(buttons); EndFrame(); }
