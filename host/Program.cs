@@ -63,13 +63,13 @@ namespace Host {
 						Engine.SetAxis(Arg(w, 1), Num(Arg(w, 2)));
 						break;
 					case "mouse": // a second frame lets the scripts' Update see what the GUI pass changed
-						Move(Num(Arg(w, 1)), Num(Arg(w, 2)));
+						Engine.MouseMove(Num(Arg(w, 1)), Num(Arg(w, 2)));
 						Engine.Frame();
 						Engine.Frame();
 						break;
 					case "click":
 						int button = w.Length > 3 && w[3] == "right" ? 1 : 0;
-						Move(Num(Arg(w, 1)), Num(Arg(w, 2)));
+						Engine.MouseMove(Num(Arg(w, 1)), Num(Arg(w, 2)));
 						Engine.Frame();
 						Engine.MouseButton(button, true);
 						Engine.Frame();
@@ -102,15 +102,6 @@ namespace Host {
 			}
 			if (Engine.QuitRequested) System.Console.WriteLine("Application quit");
 			return !Engine.QuitRequested;
-		}
-
-		/// <summary>
-		/// A pointer moving to a point sends more than one move event there: GUILib raises enter on the
-		/// first and move (which the menus listen to) on the next.
-		/// </summary>
-		static void Move(float x, float y) {
-			Engine.MouseMove(x, y);
-			Engine.MouseMove(x, y);
 		}
 
 		class BadInput : Exception { }

@@ -17,8 +17,8 @@ namespace Host {
 			GameLoop loop = cam.AddComponent<GameLoop>();
 			switch (name) {
 				case "Start": BuildStart(); break;
-				case "Story": BuildCards<StoryScript>(5); break;
-				case "Credits": BuildCards<CreditsScript>(8); break;
+				case "Story": new GameObject("Story").AddComponent<StoryScript>().Textures = BuildCards(5); break;
+				case "Credits": new GameObject("Credits").AddComponent<CreditsScript>().Textures = BuildCards(8); break;
 				case "sandbox": break;
 				default:
 					loop.HasMiniMap = true;
@@ -46,10 +46,6 @@ namespace Host {
 			return t;
 		}
 
-		static void Look(GameObject go, Vector3 at) {
-			go.transform.LookAt(at);
-		}
-
 		static void BuildStart() {
 			GameObject player = Obj("Player", "Player", new Vector3(-3, 0, 0), null);
 			PlayerStartMenu menu = player.AddComponent<PlayerStartMenu>();
@@ -66,21 +62,18 @@ namespace Host {
 			Obj("TreeMesh", null, tree.transform.position, tree).AddComponent<MeshRenderer>();
 		}
 
-		static void BuildCards<T>(int count) where T : MonoBehaviour {
-			GameObject holder = new GameObject(typeof(T) == typeof(StoryScript) ? "Story" : "Credits");
-			T script = holder.AddComponent<T>();
-			Texture[] textures = Texs("Card", 0, count);
-			if (script is StoryScript) (script as StoryScript).Textures = textures;
-			else (script as CreditsScript).Textures = textures;
+		/// <summary>Card0.., each with its text child `Story text`N, and the two cards giving the way points.</summary>
+		static Texture[] BuildCards(int count) {
 			for (int i = 0; i < count; i++) {
 				GameObject card = Obj("Card" + i, null, new Vector3(-count + 2 * i + 1, -3, 5), null);
-				card.AddComponent<MeshRenderer>();
+				card.AddComponent<MeshRenderer>().enabled = false; // the scripts show the current card
 				GameObject text = Obj("Story text" + i, null, card.transform.position, card);
 				text.AddComponent<MeshRenderer>();
 				text.AddComponent<TextMesh>();
 			}
 			Obj("BackgroundCard", null, new Vector3(0, 0, 30), null).AddComponent<MeshRenderer>();
 			Obj("HoverCard", null, new Vector3(0, 0, -4), null).AddComponent<MeshRenderer>();
+			return Texs("Card", 0, count);
 		}
 
 		/// <summary>
@@ -115,6 +108,8 @@ namespace Host {
 			model.AddComponent<MeshRenderer>();
 			model.AddComponent<Animation>();
 			model.AddComponent<AnimationScript>().fullAnim = new AnimationClip { name = "fullAnim", frameRate = 30, length = 5 };
+			model.AddComponent<Bob>();
+			Obj("Glow", "Glow", Vector3.zero, player).AddComponent<FaceCamera>();
 			cam.AddComponent<SmoothFollow>().target = player.transform;
 
 			GameObject fiend = new GameObject("Fiend");
@@ -138,8 +133,8 @@ namespace Host {
 				}
 				GameObject attack = Obj("Attack Camera", "Attack Camera", new Vector3(20, 8, -12), null);
 				attack.AddComponent<Camera>().enabled = false;
-				Look(attack, tree1.transform.position);
-				Look(Obj("CameraTreeRegenerationPosition", null, new Vector3(20, 6, -10), null), tree1.transform.position);
+				attack.transform.LookAt(tree1.transform.position);
+				Obj("CameraTreeRegenerationPosition", null, new Vector3(20, 6, -10), null).transform.LookAt(tree1.transform.position);
 			}
 			else {
 				Tree("Tree 1", new Vector3(0, 0, 20), fiend, 0, 0, false);
@@ -170,7 +165,7 @@ namespace Host {
 				Obj("doorwing" + i, null, new Vector3(3 * side, 0, -8), null);
 				Obj("DoorTargetPosition" + i, null, new Vector3(3 * side, 0, -8), null).transform.rotation = Quaternion.Euler(0, 90 * side, 0);
 			}
-			Look(Obj("IntroCamPos", null, new Vector3(0, 6, -25), null), Vector3.zero);
+			Obj("IntroCamPos", null, new Vector3(0, 6, -25), null).transform.LookAt(Vector3.zero);
 		}
 
 		static GameObject Tree(string name, Vector3 pos, GameObject fiend, int fireflies, int shadows, bool generate, bool victory = true) {

@@ -40,15 +40,19 @@ namespace GUILib {
 
         #region IMouseEvents Members
 
-        /// <summary> Raises enter or exit when the pointer crosses the border, and move while it is inside.
+        /// <summary> Raises enter or exit when the pointer crosses the border, and move while it moves inside.
         /// </summary>
         public bool OnMouse(Vector2 mousePos) {
             bool inside = Rect.Contains(mousePos);
+            bool handled = false;
             if (inside != mouseOver) {
                 mouseOver = inside;
-                return inside ? OnMouseEnter(mousePos) : OnMouseExit(mousePos);
+                handled = inside ? OnMouseEnter(mousePos) : OnMouseExit(mousePos);
             }
-            return inside && Event.current.type == EventType.MouseMove && OnMouseMove(mousePos);
+            if (inside && Event.current.type == EventType.MouseMove) {
+                handled = OnMouseMove(mousePos) || handled;
+            }
+            return handled;
         }
 
         public bool OnMouseEnter(Vector2 mousePos) {

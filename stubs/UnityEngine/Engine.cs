@@ -81,6 +81,10 @@ namespace UnityEngine {
 			if (index < 0) return;
 			pendingLevel = -1;
 			DestroyAll();
+			// Loading a scene takes the time in which a key held to ask for it is let go: the new scene
+			// starts with no key held and sees no key-up of it.
+			Input.held.Clear();
+			Array.Clear(Input.buttons);
 			string name = Scenes[index];
 			Application.loadedLevelName = name;
 			Application.loadedLevel = index;
