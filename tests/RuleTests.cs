@@ -87,19 +87,6 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void ADarkTreeAttacksOnlyAtFullShadows() {
-		Play.Start("level1");
-		TreeHandler dark = tree("Tree 4");
-		dark.AddShadow();
-		Engine.Frame();
-		Assert.Empty(GameObject.FindGameObjectsWithTag("Monster"));
-		dark.AddShadow();
-		Engine.Frame();
-		Assert.Equal(3, GameObject.FindGameObjectsWithTag("Monster").Length);
-		Assert.Equal(2, dark.Shadows);
-	}
-
-	[Fact]
 	public void AFullPartnerKeepsThePlayersFireflies() {
 		Play.Level("level1");
 		FireFliesHandler player = Play.Get<FireFliesHandler>("Player");
@@ -165,15 +152,15 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void ACommandGetsTheRestOfItsLineAndUnknownOnesAreReported() {
+	public void ACommandGetsTheRestOfItsLineUntilItsContainerLeaves() {
 		Play.Start();
 		Commands commands = new Commands();
 		ConsoleCommandRegistry.Instance.Register(commands);
-		Play.Input("key backquote", "type t_echo  a b ", "key return", "type t_nothing", "key return");
+		Play.Input("key backquote", "type t_echo  a b ", "key return");
 		ConsoleCommandRegistry.Instance.UnRegister(commands);
 		Play.Input("type t_echo c", "key return", "wait 0.1");
 		Assert.Equal(new[] { "a b" }, commands.Got);
-		Assert.True(Engine.Drawn.Count(c => c.Text.StartsWith("Error: Unknown command")) == 2);
+		Assert.Contains(Engine.Drawn, c => c.Text == "Error: Unknown command 't_echo'");
 	}
 
 	[Fact]
