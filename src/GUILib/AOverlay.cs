@@ -71,12 +71,7 @@ namespace GUILib {
         /// <summary> Whether the element belongs to this overlay, directly or inside a box.
         /// </summary>
         public bool Contains(IElement element) {
-            foreach (IElement e in elements) {
-                if (e == element || (e is Box && ((Box)e).Contains(element))) {
-                    return true;
-                }
-            }
-            return false;
+            return Box.Contains(elements, element);
         }
 
         /// <summary> Raises KeyDown; true when a handler took the key.

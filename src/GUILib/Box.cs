@@ -23,6 +23,10 @@ namespace GUILib {
         /// <summary> Whether the element is a child of this box or of a box inside it.
         /// </summary>
         public bool Contains(IElement element) {
+            return Contains(elements, element);
+        }
+
+        internal static bool Contains(List<IElement> elements, IElement element) {
             foreach (IElement e in elements) {
                 if (e == element || (e is Box && ((Box)e).Contains(element))) {
                     return true;
