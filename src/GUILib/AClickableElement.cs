@@ -1,5 +1,4 @@
 namespace GUILib {
-    using GUILib.Types;
     using UnityEngine;
 
     /// <summary>
@@ -30,10 +29,6 @@ namespace GUILib {
             if (OverlayManager.Instance.TakesInput && (type == EventType.MouseMove || type == EventType.MouseDown || type == EventType.MouseUp)) {
                 OnMouse(Event.current.mousePosition);
             }
-        }
-
-        protected override StyleStateType CurrentState {
-            get { return mouseOver ? StyleStateType.Hover : StyleStateType.Normal; }
         }
 
         #endregion

@@ -50,32 +50,32 @@ namespace GUILib {
         }
 
         public virtual string Text {
-            get { return text ?? (elementStyle != null ? elementStyle.Text : null) ?? (classStyle != null ? classStyle.Text : null) ?? string.Empty; }
+            get { return text ?? pick(s => s.Text) ?? string.Empty; }
             set { text = value; }
         }
 
         public float Left {
-            get { return left ?? pick(s => s.Left); }
+            get { return left ?? pick(s => s.Left) ?? 0; }
             set { left = value; }
         }
 
         public float Top {
-            get { return top ?? pick(s => s.Top); }
+            get { return top ?? pick(s => s.Top) ?? 0; }
             set { top = value; }
         }
 
         public float Width {
-            get { return width ?? pick(s => s.Width); }
+            get { return width ?? pick(s => s.Width) ?? 0; }
             set { width = value; }
         }
 
         public float Height {
-            get { return height ?? pick(s => s.Height); }
+            get { return height ?? pick(s => s.Height) ?? 0; }
             set { height = value; }
         }
 
         public bool Visible {
-            get { return visible ?? (elementStyle != null ? elementStyle.Visible : null) ?? (classStyle != null ? classStyle.Visible : null) ?? true; }
+            get { return visible ?? pick(s => s.Visible) ?? true; }
             set { visible = value; }
         }
 
@@ -115,8 +115,8 @@ namespace GUILib {
         protected GUIStyle CurrentStyle {
             get {
                 GUIStyle style = new GUIStyle();
-                style.fontSize = (elementStyle != null ? elementStyle.FontSize : null) ?? (classStyle != null ? classStyle.FontSize : null) ?? 0;
-                style.normal.background = (elementStyle != null ? elementStyle.Background : null) ?? (classStyle != null ? classStyle.Background : null);
+                style.fontSize = pick(s => s.FontSize) ?? 0;
+                style.normal.background = pick(s => s.Background);
                 return style;
             }
         }
@@ -124,8 +124,14 @@ namespace GUILib {
         public virtual void DrawGUI() {
         }
 
-        float pick(Func<Style, float?> value) {
-            return (elementStyle != null ? value(elementStyle) : null) ?? (classStyle != null ? value(classStyle) : null) ?? 0;
+        /// <summary> The value of the ElementStyle, else of the ClassStyle, else null.
+        /// </summary>
+        T? pick<T>(Func<Style, T?> value) where T : struct {
+            return (elementStyle != null ? value(elementStyle) : null) ?? (classStyle != null ? value(classStyle) : null);
+        }
+
+        T pick<T>(Func<Style, T> value) where T : class {
+            return (elementStyle != null ? value(elementStyle) : null) ?? (classStyle != null ? value(classStyle) : null);
         }
     }
 }
