@@ -54,7 +54,7 @@ public class FireFliesHandler : MonoBehaviour,IHandler
 	/// </summary>
 	public bool RemoveFirefly()
 	{
-		if(handler!=null)
+		if(curObj!=null)
 		if(Fireflies>0)
 		{
 			
@@ -102,7 +102,7 @@ public class FireFliesHandler : MonoBehaviour,IHandler
 			return false;
 		}
 			
-		if(handler!=null)
+		if(curObj!=null)
 		if(Fireflies<MaxFireflies)
 		{
 			

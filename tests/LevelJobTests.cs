@@ -96,11 +96,12 @@ public class LevelJobTests {
 		Assert.Equal("TreeNeutral", tree.GetComponentInChildren<MeshRenderer>().material.mainTexture.name);
 		Play.Input("axis X -1", "wait 0.2", "axis X 0", "axis Vertical 1", "wait 2", "axis Vertical 0",
 			"axis X -1", "wait 0.2", "axis X 0", "axis Vertical 1", "wait 3.4", "axis Vertical 0",
-			"axis Fire2 1", "wait 0.5", "axis Fire2 0");
+			"axis Fire2 1", "wait 0.5");
 		Assert.Equal(2, player.Fireflies);
 		Assert.InRange(GameObject.Find("SwarmMesh").GetComponent<MeshRenderer>().material.GetColor("_TintColor").a, 0.2f, 0.8f);
-		Play.Input("wait 0.6");
+		Play.Input("wait 2", "axis Fire2 0"); // still taking after the swarm has faded
 		Assert.Null(GameObject.Find("Swarm"));
+		Assert.Equal(2, player.Fireflies);
 	}
 
 	[Fact]
