@@ -44,8 +44,8 @@ public class Bob : MonoBehaviour {
 	void Update () {
 		if(BobUp || BobSide) {
 			
-			// Local copy of the position which we'll modify based on calculations 
-			Vector3 position = transform.localPosition;
+			// The bob alone, which is added to the cached start position below
+			Vector3 position = Vector3.zero;
 			
 			// Apply up and down bob movement
 			if(BobUp) {

@@ -181,7 +181,7 @@ public class FireFliesHandler : MonoBehaviour,IHandler
 	
 	public void OnTriggerExit(Collider other)
     {
-		if(other.tag.Equals("Tree") || other.tag.Equals("Swarm")  ||other.tag.Equals("Swarm")) 
+		if(other.tag.Equals("Tree") || other.tag.Equals("Swarm")  ||other.tag.Equals("Player")) 
 		{
 			curObj = null;
 			handler = null;

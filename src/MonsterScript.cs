@@ -77,7 +77,7 @@ public class MonsterScript : MonoBehaviour {
     {
 		
 		//dont get killed by same tree as you're created by
-		if(other.tag.Equals("TreeLight") &&  other.transform.parent.parent.gameObject.GetInstanceID()!=Creator.GetInstanceID())	
+		if(!dying && other.tag.Equals("TreeLight") &&  other.transform.parent.parent.gameObject.GetInstanceID()!=Creator.GetInstanceID())	
 		{
 			moving = false;
 			TreeHandler th = other.transform.parent.parent.gameObject.GetComponent<TreeHandler>();

@@ -64,7 +64,7 @@ public class PlayerStartMenu : MonoBehaviour {
 		if (Position != oldPosition) {
 			// Position is public and can be changed from outside. It is clamped before oldPosition
 			// is set, because the setter uses it.
-			Position = Math.Max(0, Math.Min(3, Position));
+			Position = Math.Max(1, Math.Min(3, Position));
 			oldPosition = Position;
 			time = 0f;
 		}

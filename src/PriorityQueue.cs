@@ -71,7 +71,7 @@ public class PriorityQueue : MonoBehaviour {
 				shadows = trees[i].GetComponent<TreeHandler>().Shadows;
 				enroute = trees[i].GetComponent<TreeHandler>().Enroute;
 				// Each shadow counts as two fireflies, so darker trees score higher.
-				currentEvaluation = calculateValue(Mathf.Max(Mathf.Abs(fireflies-enroute), 0) + shadows*2, calculateDistance(position, transform.position));
+				currentEvaluation = calculateValue(Mathf.Max(fireflies-enroute, 0) + shadows*2, calculateDistance(position, transform.position));
 				if (currentEvaluation < highestEvaluation) {
 					head = trees[i];
 					highestEvaluation = currentEvaluation;

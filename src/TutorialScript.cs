@@ -131,9 +131,7 @@ public class TutorialScript : MonoBehaviour {
 			// the regeneration view.
 			if (time >= 1f && GameObject.Find("Fiend 3") == null) {
 				if (time < 2f) return;
-				if (time > 6f) {
-					layer.GoNext();
-				}
+				layer.GoNext();
 				attackCamera.enabled = false;
 				GameObject pos = GameObject.Find("CameraTreeRegenerationPosition");
 				Camera.main.transform.position = pos.transform.position;

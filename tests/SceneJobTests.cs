@@ -14,10 +14,9 @@ public class SceneJobTests {
 
 	static string Text(GameObject card) => card.GetComponentInChildren<TextMesh>().text;
 
-	[Fact]
-	public void TheTutorialLeadsThroughItsStepsToVictory() {
-		Play.Level("tutorial");
-		TreeHandler tree1 = Play.Get<TreeHandler>("Tree 1"), tree2 = Play.Get<TreeHandler>("Tree 2");
+	/// <summary>Plays the loaded tutorial's steps up to the monsters' attack.</summary>
+	static void TutorialToTheAttack() {
+		TreeHandler tree2 = Play.Get<TreeHandler>("Tree 2");
 		Assert.True(ShowsStyle("Tutorial.WASD"));
 		Play.Input("axis Vertical 1", "wait 0.1", "axis Vertical 0", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 0.1");
 		Assert.True(ShowsStyle("Tutorial.CAM"));
@@ -32,6 +31,13 @@ public class SceneJobTests {
 		Assert.True(ShowsStyle("Tutorial.RELEASE"));
 		Play.Input("axis Fire1 1", "wait 2.5", "axis Fire1 0", "wait 1"); // give three
 		Assert.True(ShowsStyle("Tutorial.ATTACK"));
+	}
+
+	[Fact]
+	public void TheTutorialLeadsThroughItsStepsToVictory() {
+		Play.Level("tutorial");
+		TreeHandler tree1 = Play.Get<TreeHandler>("Tree 1");
+		TutorialToTheAttack();
 		Play.Input("wait 8"); // the monsters reach Tree 1, put out its light and fade
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Monster"));
 		Assert.Equal(0, tree1.Fireflies);
@@ -41,6 +47,14 @@ public class SceneJobTests {
 		Assert.True(ShowsStyle("Tutorial.COUNTER"));
 		Play.Input("wait 3.5"); // Tree 2 stays lit: victory
 		Assert.True(ShowsStyle("Victory"));
+
+		Play.Level("tutorial"); // Fiend 3 falls first, within 6 s of the attack
+		GameObject.Find("Fiend 3").transform.position = new Vector3(23, 0, 0);
+		TutorialToTheAttack();
+		Play.Input("wait 3");
+		Assert.True(ShowsStyle("Tutorial.GENERATE"));
+		Play.Input("wait 6");
+		Assert.True(ShowsStyle("Tutorial.COUNTER"));
 	}
 
 	[Fact]
@@ -81,6 +95,11 @@ public class SceneJobTests {
 		Play.Input("wait 0.2");
 		Assert.NotEqual(bob, animation.transform.localPosition);
 		Assert.InRange(animation.transform.localPosition.y, -0.03f, 0.03f);
+		GameObject bobbing = new GameObject("Bobbing");
+		bobbing.transform.localPosition = new Vector3(1, 2, 3);
+		bobbing.AddComponent<Bob>().BobSide = false;
+		Play.Input("wait 1");
+		Assert.InRange((bobbing.transform.localPosition - new Vector3(1, 2, 3)).magnitude, 0f, 0.03f); // bobs around its start
 		Assert.InRange((glow.forward - (Camera.main.transform.position - glow.position).normalized).magnitude, 0f, 0.01f); // a frame behind the camera
 		BattleJobTests.LightAllTrees();
 		Play.Input("wait 0.1");
@@ -133,6 +152,7 @@ public class SceneJobTests {
 		Assert.Equal(new Rect(210, 110, 200, 30), Play.Control("ab").Rect);
 		Assert.Equal("pw", ui.Password.Text);
 		Assert.Equal("PasswordField", Play.Control("**").Kind);
+		Assert.True(((EditBox)ui.Password.Clone()).Masked);
 		Assert.Equal(new Rect(710, 395, 50, 20), Play.Control("dragged").Rect);
 		DrawnControl image = Engine.Drawn.Single(c => c.Texture == "PlayerArrow");
 		Assert.Equal(new Color(1, 0, 0, 0.5f), image.Color);

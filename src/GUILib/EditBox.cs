@@ -40,6 +40,7 @@ namespace GUILib {
         /// </summary>
         public EditBox(EditBox source) : base(source) {
             changeable = source.changeable;
+            masked = source.masked;
 
             tempText = source.tempText;
         }
