@@ -11,7 +11,7 @@ public class LetterBoxLayer : AOverlay {
 	public LetterBoxLayer() {
         // Each bar is one twelfth of the screen height, capped at 100 pixels, e.g. 720 / 12 = 60
         // and 1440 / 12 = 120, capped to 100.
-        float ratio = (float)1 / (float)12;
+        float ratio = 1f / 12f;
         float barHeight = Mathf.Min(100, Screen.height * ratio);
 
         //set the zIndex of this layer higher than the normal (0)

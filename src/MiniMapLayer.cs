@@ -91,8 +91,8 @@ public class MiniMapLayer : AOverlay {
             label.ClassStyle = style;
             // Marker size is the style's background texture scaled down by 12, e.g. 120x96 gives
             // 10x8; the chosen style must have a texture background.
-            label.Width = ((Texture)label.ClassStyle.Background).width / 12f;
-            label.Height = ((Texture)label.ClassStyle.Background).height / 12f;
+            label.Width = label.ClassStyle.Background.width / 12f;
+            label.Height = label.ClassStyle.Background.height / 12f;
 
             // The player stays in the box centre and every object is offset from it; x uses player
             // minus object while z uses object minus player, so the two axes have opposite signs.
@@ -129,8 +129,8 @@ public class MiniMapLayer : AOverlay {
                 Label label = new Label();
                 label.Name = o.tag; 
                 label.ClassStyle = style;
-                label.Width = ((Texture)label.ClassStyle.Background).width / 12f;
-                label.Height = ((Texture)label.ClassStyle.Background).height / 12f;
+                label.Width = label.ClassStyle.Background.width / 12f;
+                label.Height = label.ClassStyle.Background.height / 12f;
 
                 label.Left = (box.Width - label.Width) / 2 + (playerPosition.x - o.transform.position.x) * xFactor;
                 label.Top = (box.Height - label.Height) / 2 + (o.transform.position.z - playerPosition.z) * yFactor;

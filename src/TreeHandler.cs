@@ -142,9 +142,8 @@ public class TreeHandler : MonoBehaviour, IHandler {
 		
 		if(TreeCorrupted != null)
 		{
-				AudioClip clip1 = TreeCorrupted;
 				this.audio.volume = 1f;
-				this.audio.PlayOneShot(clip1);
+				this.audio.PlayOneShot(TreeCorrupted);
 		}
 	}
 	
@@ -153,9 +152,8 @@ public class TreeHandler : MonoBehaviour, IHandler {
 		
 		if(TreePurified != null)
 		{
-				AudioClip clip1 = TreePurified;
 				this.audio.volume = 0.5f;
-				this.audio.PlayOneShot(clip1);
+				this.audio.PlayOneShot(TreePurified);
 		}
 	}
 	
@@ -165,9 +163,8 @@ public class TreeHandler : MonoBehaviour, IHandler {
 		// Silent for the first firefly.
 		if(FireflyAdded != null && Fireflies >1)
 		{
-				AudioClip clip1 = FireflyAdded;
 				this.audio.volume = 0.5f;
-				this.audio.PlayOneShot(clip1);
+				this.audio.PlayOneShot(FireflyAdded);
 		}
 	}
 	
@@ -176,9 +173,8 @@ public class TreeHandler : MonoBehaviour, IHandler {
 		
 		if(FireflyRemoved != null)
 		{
-				AudioClip clip1 = FireflyRemoved;
 				this.audio.volume = 0.5f;
-				this.audio.PlayOneShot(clip1);
+				this.audio.PlayOneShot(FireflyRemoved);
 		}
 	}
 	
@@ -186,9 +182,8 @@ public class TreeHandler : MonoBehaviour, IHandler {
 	{
 		if(TreeFight != null)
 		{
-				AudioClip clip1 = TreeFight;
 				this.audio.volume = 0.5f;
-				this.audio.PlayOneShot(clip1);
+				this.audio.PlayOneShot(TreeFight);
 		}
 		
 	}
