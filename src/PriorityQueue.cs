@@ -53,8 +53,7 @@ public class PriorityQueue : MonoBehaviour {
 		int amount = trees.Length;
 		
 		float currentEvaluation = 0;
-		// Despite the name, this tracks the lowest score found so far.
-		float highestEvaluation = Mathf.Infinity;
+		float lowestEvaluation = Mathf.Infinity;
 
 		Vector3 position;
 		int fireflies;
@@ -72,9 +71,9 @@ public class PriorityQueue : MonoBehaviour {
 				enroute = trees[i].GetComponent<TreeHandler>().Enroute;
 				// Each shadow counts as two fireflies, so darker trees score higher.
 				currentEvaluation = calculateValue(Mathf.Max(fireflies-enroute, 0) + shadows*2, calculateDistance(position, transform.position));
-				if (currentEvaluation < highestEvaluation) {
+				if (currentEvaluation < lowestEvaluation) {
 					head = trees[i];
-					highestEvaluation = currentEvaluation;
+					lowestEvaluation = currentEvaluation;
 				}
 			}
 		}

@@ -8,9 +8,9 @@ public class SandboxLayer : AOverlay
 {
     public SandboxLayer()
     {
-        Label Info = new Label();
+        Label info = new Label();
         // Size and text come from the "SandboxLayer.Info" style alone.
-        Info.ElementStyle = StyleParser.Instance.GetStyle("SandboxLayer.Info");
-        AddElement(Info);
+        info.ElementStyle = StyleParser.Instance.GetStyle("SandboxLayer.Info");
+        AddElement(info);
     }
 }
