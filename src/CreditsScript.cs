@@ -38,7 +38,7 @@ public class CreditsScript : MonoBehaviour {
 		
 		//assign the cards[] array with {8 card} objects.
 		//setting credit-specific variables.
-		for( int i = 0;i<8;i++) {
+		for( int i = 0;i<cards.Length;i++) {
 			cards[i] = GameObject.Find("Card"+i);
 			positions[i] = cards[i].transform.position;
 			rotations[i] = cards[i].transform.rotation;
@@ -76,17 +76,17 @@ public class CreditsScript : MonoBehaviour {
 		
 		if(card > 0 && play && time<animationTime+0.1) {
 			// The previous card flies from the hover pose back to its original place.
-			GameObject card1 = cards[card-1];
-			card1.transform.position=Vector3.Lerp(posNear,positions[card-1], time/animationTime);
-			card1.transform.rotation=Quaternion.Lerp(rotNear, rotations[card-1], time/animationTime);
+			GameObject previousCard = cards[card-1];
+			previousCard.transform.position=Vector3.Lerp(posNear,positions[card-1], time/animationTime);
+			previousCard.transform.rotation=Quaternion.Lerp(rotNear, rotations[card-1], time/animationTime);
 		}
 		
-		if(card < 8 && play && time<animationTime+0.1) {
+		if(card < cards.Length && play && time<animationTime+0.1) {
 			// The current card flies from the background pose to the hover pose and is shown.
-			GameObject card2 = cards[card];
-			card2.transform.position=Vector3.Lerp(posFarAway,posNear, time/animationTime);
-			card2.transform.rotation=Quaternion.Lerp(rotFarAway, rotNear, time/animationTime);
-			card2.GetComponent<MeshRenderer>().enabled=true;
+			GameObject currentCard = cards[card];
+			currentCard.transform.position=Vector3.Lerp(posFarAway,posNear, time/animationTime);
+			currentCard.transform.rotation=Quaternion.Lerp(rotFarAway, rotNear, time/animationTime);
+			currentCard.GetComponent<MeshRenderer>().enabled=true;
 			GameObject.Find("Story text"+card).GetComponent<MeshRenderer>().enabled=true;
 		}
 		
@@ -100,7 +100,7 @@ public class CreditsScript : MonoBehaviour {
 		}
 		
 		// Fires once card 7 has finished returning.
-		if(card == 8 && time > animationTime) {
+		if(card == cards.Length && time > animationTime) {
 			Application.LoadLevel("Start");
 			LevelManager.LevelCompleted(Application.loadedLevelName);
 		}

@@ -36,7 +36,7 @@ public class StoryScript : MonoBehaviour {
 		
 		// All cards and texts start hidden. Each one appears only when it becomes the current
 		// card.
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < cards.Length; i++) {
 			cards[i] = GameObject.Find("Card" + i);
 			positions[i] = cards[i].transform.position;
 			rotations[i] = cards[i].transform.rotation;
@@ -66,18 +66,18 @@ public class StoryScript : MonoBehaviour {
 		// The previous card returns from the hover spot to its own slot while the new card flies
 		// from the background to the hover spot.
 		if (card > 0 && play && time < animationTime+0.1) {
-			GameObject card1 = cards[card-1];
+			GameObject previousCard = cards[card-1];
 			
-			card1.transform.position = Vector3.Lerp(posNear, positions[card-1], time/animationTime);
-			card1.transform.rotation = Quaternion.Lerp(rotNear, rotations[card-1], time/animationTime);
+			previousCard.transform.position = Vector3.Lerp(posNear, positions[card-1], time/animationTime);
+			previousCard.transform.rotation = Quaternion.Lerp(rotNear, rotations[card-1], time/animationTime);
 		}
 		
-		if (card < 5 && play && time < animationTime+0.1) {
-			GameObject card2 = cards[card];
+		if (card < cards.Length && play && time < animationTime+0.1) {
+			GameObject currentCard = cards[card];
 			
-			card2.transform.position = Vector3.Lerp(posFarAway, posNear, time/animationTime);
-			card2.transform.rotation = Quaternion.Lerp(rotFarAway, rotNear, time/animationTime);
-			card2.GetComponent<MeshRenderer>().enabled = true;
+			currentCard.transform.position = Vector3.Lerp(posFarAway, posNear, time/animationTime);
+			currentCard.transform.rotation = Quaternion.Lerp(rotFarAway, rotNear, time/animationTime);
+			currentCard.GetComponent<MeshRenderer>().enabled = true;
 			GameObject.Find("Story text" + card).GetComponent<MeshRenderer>().enabled = true;
 		}
 		
@@ -90,7 +90,7 @@ public class StoryScript : MonoBehaviour {
 		}
 		
 		// The tutorial loads only after the fifth card's animation has finished.
-		if (card == 5 && time > animationTime) {
+		if (card == cards.Length && time > animationTime) {
 			Application.LoadLevel("tutorial");
 		}
 	}
