@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5-9 in level1: the pause menu, the console, moving, fireflies, trees generating.</summary>
+/// <summary>In level1: the pause menu, the console, moving, fireflies, trees generating.</summary>
 public class LevelJobTests {
 	static TreeHandler Tree(string name) {
 		return Play.Get<TreeHandler>(name);

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2-4: the Play menu with progress, the language, progress kept over a restart.</summary>
+/// <summary>The Play menu with progress, the language, progress kept over a restart.</summary>
 public class MenuJobTests {
 	[Fact]
 	public void PlayWithProgressOpensContinueLevelSelectAndBack() {
