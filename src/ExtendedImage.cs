@@ -38,11 +38,11 @@ public class ExtendedImage : Image, System.ICloneable {
         // Drawing happens only on Repaint, so layout and input events never see the rotated
         // matrix.
         if (Event.current.type == EventType.Repaint) {
-            Rect FinalRect = Rect;
+            Rect finalRect = Rect;
             // The pivot is recomputed only when the rect changes, so moving or resizing the image
             // re-centres the rotation on its middle.
-            if (!lastRect.Equals(FinalRect)) {
-                lastRect = FinalRect;
+            if (!lastRect.Equals(finalRect)) {
+                lastRect = finalRect;
                 position = new Vector2(Left + Width / 2, Top + Height / 2);
             }
             // GUI.color and GUI.matrix are global GUI state; saving them first and restoring them

@@ -126,8 +126,8 @@ public class FlyOut : MonoBehaviour {
 	{
 		GetComponent<ParticleRenderer>().enabled = true;
 		GetComponent<Light>().enabled = true;
-		GameObject[] l = GameObject.FindGameObjectsWithTag("Intro");
-		foreach(GameObject go in l)
+		GameObject[] introObjects = GameObject.FindGameObjectsWithTag("Intro");
+		foreach(GameObject go in introObjects)
 		{
 			go.GetComponent<MeshRenderer>().enabled =true;
 		}
@@ -137,8 +137,8 @@ public class FlyOut : MonoBehaviour {
 	{
 		GetComponent<ParticleRenderer>().enabled = false;
 		GetComponent<Light>().enabled = false;
-		GameObject[] l = GameObject.FindGameObjectsWithTag("Intro");
-		foreach(GameObject go in l)
+		GameObject[] introObjects = GameObject.FindGameObjectsWithTag("Intro");
+		foreach(GameObject go in introObjects)
 		{
 			go.GetComponent<MeshRenderer>().enabled =false;
 		}

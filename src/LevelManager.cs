@@ -42,7 +42,7 @@ static public class LevelManager
     /// Setting the language reloads styles on the main camera's GameLoop, so a GameLoop must exist
     /// there.
     /// </summary>
-    static public string Language { get { return language; } set { language = value; GameLoop loop =GameObject.FindGameObjectWithTag("MainCamera").GetComponent<GameLoop>();  loop.loadStyles(); } }
+    static public string Language { get { return language; } set { language = value; GameObject.FindGameObjectWithTag("MainCamera").GetComponent<GameLoop>().loadStyles(); } }
 	
 	public static void LoadLevel(string name)
     {

@@ -184,11 +184,11 @@ public class StartLayer : AOverlay {
 			if (Input.GetKeyUp("return") || Input.GetKeyUp("enter") || Input.GetKeyUp("joystick button 0") || Input.GetMouseButtonUp(0)) {
 				// Saved before keyEvent, which may change menus and reset selected to 0; the click
 				// then re-highlights the button that was under the pointer.
-				int temp = selected;
+				int selectedBefore = selected;
 				keyEvent(null, KeyCode.Return, 1);
                 if (Input.GetMouseButtonUp(0)) // reset focus if click
                 {
-                    buttonOver(buttons[temp], Vector2.zero);
+                    buttonOver(buttons[selectedBefore], Vector2.zero);
                     Input.ResetInputAxes();
                 }
 			}
